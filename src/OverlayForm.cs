@@ -48,17 +48,17 @@ internal sealed class OverlayForm : Form
         Controls.AddRange(baits.ToArray());
         LayoutRow();
 
-        var row = Edge + baits.Count * (CardWidth + Gap) - Gap;
+        var rowEnd = Edge + baits.Count * (CardWidth + Gap) - Gap;
         var toSecond = new FlatButton { Text = "Game to second screen" };
         var restore = new FlatButton { Text = "Game back" };
         statusLabel = new Label { AutoSize = false, ForeColor = Theme.TextMuted };
         toSecond.SetBounds(Edge, 168, 200, 36);
         restore.SetBounds(Edge + 212, 168, 160, 36);
-        statusLabel.SetBounds(Edge, 214, row - Edge, 40);
+        statusLabel.SetBounds(Edge, 214, rowEnd - Edge, 40);
         toSecond.Click += (_, _) => OnGame(WindowPlacement.CenterOnSecondaryScreen);
         restore.Click += (_, _) => OnGame(WindowPlacement.RestoreOrCenterOnPrimary);
         Controls.AddRange(new Control[] { toSecond, restore, statusLabel });
-        ClientSize = new Size(row + Edge, 264);
+        ClientSize = new Size(rowEnd + Edge, 264);
 
         stopTimer.Tick += (_, _) =>
         {
