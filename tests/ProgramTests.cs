@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using App.Text;
 using FishingBot;
 using Xunit;
@@ -20,5 +22,19 @@ public class ProgramTests
         Assert.Equal(64, Program2.Main(new[] { "stop" }));
         Assert.Equal(64, Program2.Main(new[] { StringTable.Text379(), StringTable.Text379() }));
         Assert.False(File.Exists(FishingBot2.stopFlagPath));
+    }
+
+    [Fact]
+    public void ClosingTheLicenceGateUnacceptedExits2()
+    {
+        // The gate is the only window; it is closed once its stored-state check has run.
+        using var closer = new Timer { Interval = 1500 };
+        closer.Tick += (_, _) =>
+        {
+            closer.Stop();
+            foreach (var form in Application.OpenForms.Cast<Form>().ToArray()) form.Close();
+        };
+        closer.Start();
+        Assert.Equal(2, Program2.Main(new string[0]));
     }
 }
