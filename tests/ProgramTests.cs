@@ -11,7 +11,7 @@ public class ProgramTests
     public void StopArgumentWritesTheFlagAndExitsZero()
     {
         File.Delete(FishingBot2.stopFlagPath);
-        Assert.Equal(0, Program2.Main(new[] { StringTable.Text379() }));
+        Assert.Equal(0, Program.Main(new[] { StringTable.Text379() }));
         Assert.True(File.Exists(FishingBot2.stopFlagPath));
         File.Delete(FishingBot2.stopFlagPath);
     }
@@ -19,8 +19,8 @@ public class ProgramTests
     [Fact]
     public void AnyOtherArgumentsExit64()
     {
-        Assert.Equal(64, Program2.Main(new[] { "stop" }));
-        Assert.Equal(64, Program2.Main(new[] { StringTable.Text379(), StringTable.Text379() }));
+        Assert.Equal(64, Program.Main(new[] { "stop" }));
+        Assert.Equal(64, Program.Main(new[] { StringTable.Text379(), StringTable.Text379() }));
         Assert.False(File.Exists(FishingBot2.stopFlagPath));
     }
 
@@ -35,6 +35,6 @@ public class ProgramTests
             foreach (var form in Application.OpenForms.Cast<Form>().ToArray()) form.Close();
         };
         closer.Start();
-        Assert.Equal(2, Program2.Main(new string[0]));
+        Assert.Equal(2, Program.Main(new string[0]));
     }
 }

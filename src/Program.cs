@@ -4,7 +4,7 @@ using App.Text;
 
 namespace FishingBot
 {
-    internal static class Program2
+    internal static class Program
     {
         public static int Main(string[] args)
         {
