@@ -16,18 +16,18 @@ internal static class BaitUtilities
     {
         var result = new List<BaitKind>();
         // A null list counts as empty. Names match case-insensitively, and unknown names, kinds
-        // not in G.lf and repeats are dropped.
+        // not in BaitCatalog.OrderableKinds and repeats are dropped.
         foreach (var name in names ?? Array.Empty<string>())
         {
-            if (Enum.TryParse(name, true, out BaitKind kind) && G.lf.Contains(kind) && !result.Contains(kind))
+            if (Enum.TryParse(name, true, out BaitKind kind) && BaitCatalog.OrderableKinds.Contains(kind) && !result.Contains(kind))
             {
                 result.Add(kind);
             }
         }
 
-        // Kinds left out keep their G.lf order after the named ones, e.g. G.lf [A, B, C] with
-        // names ["c", "C", "x"] gives [C, A, B].
-        foreach (var kind in G.lf)
+        // Kinds left out keep their BaitCatalog.OrderableKinds order after the named ones, e.g.
+        // OrderableKinds [A, B, C] with names ["c", "C", "x"] gives [C, A, B].
+        foreach (var kind in BaitCatalog.OrderableKinds)
         {
             if (!result.Contains(kind))
             {
@@ -80,7 +80,7 @@ internal sealed class BaitButton : Button
     public BaitButton(BaitKind kind)
     {
         this.kind = kind;
-        Text = G.A(kind);
+        Text = BaitCatalog.DisplayName(kind);
 
         AccessibleRole = AccessibleRole.PushButton;
         SetStyle(

@@ -13,13 +13,13 @@ namespace MajesticFishing
         Shrimp
     }
 
-    internal static class G
+    internal static class BaitCatalog
     {
         /// <summary>The kinds that can be ordered: all but None.</summary>
-        public static readonly BaitKind[] lf = { BaitKind.Worm, BaitKind.Maggot, BaitKind.Corn, BaitKind.Bread, BaitKind.Shrimp };
+        public static readonly BaitKind[] OrderableKinds = { BaitKind.Worm, BaitKind.Maggot, BaitKind.Corn, BaitKind.Bread, BaitKind.Shrimp };
 
         /// <summary>The name shown for a kind.</summary>
-        public static string A(BaitKind kind) => kind.ToString();
+        public static string DisplayName(BaitKind kind) => kind.ToString();
     }
 
     internal static class BaitImages
