@@ -73,7 +73,7 @@ internal sealed class BaitButton : Button
 
     public event Action DragCancelled;
 
-    private System.Drawing.Point mouseDownPoint;
+    private Point mouseDownPoint;
     private bool dragging;
     private bool hovered;
 
@@ -235,8 +235,8 @@ internal sealed class BaitButton : Button
 
 internal sealed class DragGhost : Control
 {
-    private readonly global::System.Drawing.Bitmap snapshot;
-    private readonly global::System.Drawing.Point offset;
+    private readonly Bitmap snapshot;
+    private readonly Point offset;
     public DragGhost(BaitButton source, Point grabOffset)
     {
         // The image is captured once here; later changes to the source button do not appear on the
