@@ -34,8 +34,8 @@ internal sealed class SplashRenderer : IDisposable
     public const double AnimationLength = 13.0;
 
     private readonly GlowRenderer glow = new();
-    private Bitmap? chrysanthemum;
-    private Size chrysanthemumSize;
+    private Bitmap? backgroundTexture;
+    private Size backgroundTextureSize;
 
     /// <summary>
     /// Result is 0 before edge0 and 1 after edge1, with eased values between: the midpoint gives
@@ -62,12 +62,12 @@ internal sealed class SplashRenderer : IDisposable
     /// <summary>Рисует один кадр; пригоден и для окна, и для записи кадров в файлы.</summary>
     public void Render(Graphics graphics, Size size, double seconds)
     {
-        // A zero size, such as a minimized window, would make the Bitmap in EnsureChrysanthemum
-        // throw.
+        // A zero size, such as a minimized window, would make the Bitmap in
+        // EnsureBackgroundTexture throw.
         if (size.Width < 1 || size.Height < 1) return;
 
         // Must run before FillBounded, which dereferences the texture.
-        EnsureChrysanthemum(size);
+        EnsureBackgroundTexture(size);
         graphics.SmoothingMode = SmoothingMode.AntiAlias;
         graphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
         graphics.CompositingQuality = CompositingQuality.HighQuality;
@@ -81,7 +81,7 @@ internal sealed class SplashRenderer : IDisposable
         if (seconds >= ExpandStart)
         {
             DrawBurst(graphics, size, seconds);
-            DrawFullGgTransition(graphics, size, seconds);
+            DrawCaption(graphics, size, seconds);
             return;
         }
 
@@ -118,10 +118,10 @@ internal sealed class SplashRenderer : IDisposable
             ringPath.AddEllipse(c.X - ringR, c.Y - ringR, ringR * 2f, ringR * 2f);
             FillBounded(graphics, ringPath);
         }
-        DrawFullGgTransition(graphics, size, seconds);
+        DrawCaption(graphics, size, seconds);
     }
 
-    private void DrawFullGgTransition(Graphics graphics, Size size, double seconds)
+    private void DrawCaption(Graphics graphics, Size size, double seconds)
     {
         var center = new PointF(size.Width / 2f, size.Height / 2f);
         var letterAlpha = GlowIntensity(seconds);
@@ -163,8 +163,8 @@ internal sealed class SplashRenderer : IDisposable
         var localFromEdge = TransformLocal(localBottomRight);
         // Starts at the radius the ring held from 3.6 s on, so the jump to this branch at 8.0 s is
         // seamless. Shrinks to 17% of the shorter side.
-        var writtenRingRadius = (float)Sqrt(c.X * c.X + c.Y * c.Y) + 3f;
-        var ringRadius = writtenRingRadius + (Min(size.Width, size.Height) * 0.17f - writtenRingRadius) * progress;
+        var fullRingRadius = (float)Sqrt(c.X * c.X + c.Y * c.Y) + 3f;
+        var ringRadius = fullRingRadius + (Min(size.Width, size.Height) * 0.17f - fullRingRadius) * progress;
 
         using (var itemPath = new GraphicsPath())
         {
@@ -178,35 +178,35 @@ internal sealed class SplashRenderer : IDisposable
         }
 
         // Чёрный слой поверх всего кадра, плотнеющий со временем, и два пятна свечения поверх него.
-        var plateChimneyAlpha = (float)Smoothstep(8.65, 10.3, seconds);
-        using (var overlay = new System.Drawing.SolidBrush(Color.FromArgb((int)(255f * plateChimneyAlpha), Color.Black)))
+        var overlayAlpha = (float)Smoothstep(8.65, 10.3, seconds);
+        using (var overlay = new System.Drawing.SolidBrush(Color.FromArgb((int)(255f * overlayAlpha), Color.Black)))
             graphics.FillRectangle(overlay, 0, 0, size.Width, size.Height);
 
-        var spotRadius = writtenRingRadius + (Min(size.Width, size.Height) * 0.6f - writtenRingRadius) * progress;
+        var spotRadius = fullRingRadius + (Min(size.Width, size.Height) * 0.6f - fullRingRadius) * progress;
         // Glow strength falls from 0.5 to 0.18 and from 0.46 to 0.16, scaled by the overlay alpha.
-        glow.DrawGlow(graphics, localFromCorner, spotRadius, 0, plateChimneyAlpha * (0.5f - 0.32f * progress));
-        glow.DrawGlow(graphics, localFromEdge, spotRadius, 1, plateChimneyAlpha * (0.46f - 0.30f * progress));
+        glow.DrawGlow(graphics, localFromCorner, spotRadius, 0, overlayAlpha * (0.5f - 0.32f * progress));
+        glow.DrawGlow(graphics, localFromEdge, spotRadius, 1, overlayAlpha * (0.46f - 0.30f * progress));
     }
 
     /// <summary>Заливает область текстурой фона.</summary>
     private void FillBounded(Graphics graphics, GraphicsPath path)
     {
         // The texture matches the frame size, so path coordinates map 1:1 onto texture pixels.
-        using (var fill = new TextureBrush(chrysanthemum!, WrapMode.Clamp))
+        using (var fill = new TextureBrush(backgroundTexture!, WrapMode.Clamp))
             graphics.FillPath(fill, path);
     }
 
     /// <summary>Строит градиентную текстуру фона под размер кадра, если размер изменился.</summary>
-    private void EnsureChrysanthemum(Size size)
+    private void EnsureBackgroundTexture(Size size)
     {
         // Rebuilt only when the size changes. The form's warm-up render builds it at ClientSize
         // ahead of time.
-        if (chrysanthemum is not null && size == chrysanthemumSize) return;
-        chrysanthemum?.Dispose();
-        chrysanthemumSize = size;
+        if (backgroundTexture is not null && size == backgroundTextureSize) return;
+        backgroundTexture?.Dispose();
+        backgroundTextureSize = size;
         // Alpha is always 255, so premultiplied values equal plain colour values.
-        chrysanthemum = new Bitmap(size.Width, size.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-        var data = chrysanthemum.LockBits(new System.Drawing.Rectangle(System.Drawing.Point.Empty, size), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+        backgroundTexture = new Bitmap(size.Width, size.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+        var data = backgroundTexture.LockBits(new System.Drawing.Rectangle(System.Drawing.Point.Empty, size), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
         byte[] pixels;
         try
         {
@@ -232,7 +232,7 @@ internal sealed class SplashRenderer : IDisposable
             }
             Marshal.Copy(pixels, 0, data.Scan0, pixels.Length);
         }
-        finally { chrysanthemum.UnlockBits(data); }
+        finally { backgroundTexture.UnlockBits(data); }
     }
 
     /// <summary>
@@ -261,7 +261,7 @@ internal sealed class SplashRenderer : IDisposable
 
     public void Dispose()
     {
-        chrysanthemum?.Dispose();
+        backgroundTexture?.Dispose();
         glow.Dispose();
     }
 }
