@@ -1,12 +1,12 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.IO;
 using System.Runtime.InteropServices;
 using App.Text;
 using static System.Math;
-using Color = System.Drawing.Color;
 
 namespace FishingBot;
 
@@ -110,7 +110,7 @@ internal sealed class SplashRenderer : IDisposable
         else
         {
             // Кольцо расширяется от заданного радиуса до охвата всего кадра.
-            var midR = (float)System.Math.Sqrt(c.X * c.X + c.Y * c.Y) + 3f;
+            var midR = (float)Sqrt(c.X * c.X + c.Y * c.Y) + 3f;
             // midR is the half-diagonal plus 3 px, so the circle clears the corners. At 820×540
             // the ring grows from 259.2 to about 493.9.
             var ringR = d + (midR - d) * (float)Smoothstep(PhaseTwoStart, PhaseThreeEnd, seconds);
@@ -131,12 +131,12 @@ internal sealed class SplashRenderer : IDisposable
                 // Letter colour darkens toward black over the same 7.3–8.2 s window in which
                 // GlowIntensity drops the alpha.
                 var focusAmount = 1.0 - Smoothstep(BurstStart, BurstEnd, seconds);
-                using (var letterBrush = new System.Drawing.SolidBrush(Color.FromArgb(
+                using (var letterBrush = new SolidBrush(Color.FromArgb(
                     (int)Round(255f * letterAlpha),
                     (int)(22.0 * focusAmount),
                     (int)(12.0 * focusAmount),
                     (int)(19.0 * focusAmount))))
-                using (var centeredText = new System.Drawing.StringFormat { Alignment = System.Drawing.StringAlignment.Center, LineAlignment = System.Drawing.StringAlignment.Center })
+                using (var centeredText = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
                 {
                     // The text box is 30% of the height and centred. The text sits 8 px lower at
                     // zero alpha and rises as it fades in.
@@ -179,7 +179,7 @@ internal sealed class SplashRenderer : IDisposable
 
         // Чёрный слой поверх всего кадра, плотнеющий со временем, и два пятна свечения поверх него.
         var overlayAlpha = (float)Smoothstep(8.65, 10.3, seconds);
-        using (var overlay = new System.Drawing.SolidBrush(Color.FromArgb((int)(255f * overlayAlpha), Color.Black)))
+        using (var overlay = new SolidBrush(Color.FromArgb((int)(255f * overlayAlpha), Color.Black)))
             graphics.FillRectangle(overlay, 0, 0, size.Width, size.Height);
 
         var spotRadius = fullRingRadius + (Min(size.Width, size.Height) * 0.6f - fullRingRadius) * progress;
@@ -205,8 +205,8 @@ internal sealed class SplashRenderer : IDisposable
         backgroundTexture?.Dispose();
         backgroundTextureSize = size;
         // Alpha is always 255, so premultiplied values equal plain colour values.
-        backgroundTexture = new Bitmap(size.Width, size.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-        var data = backgroundTexture.LockBits(new System.Drawing.Rectangle(System.Drawing.Point.Empty, size), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+        backgroundTexture = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppPArgb);
+        var data = backgroundTexture.LockBits(new Rectangle(Point.Empty, size), ImageLockMode.WriteOnly, PixelFormat.Format32bppPArgb);
         byte[] pixels;
         try
         {
