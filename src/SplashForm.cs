@@ -30,11 +30,11 @@ internal sealed class SplashForm : Form
     private bool instrumentalPlayed;
     private Point? dragStart;
     /// <summary>Время предыдущего тика; -1 до первого тика после запуска.</summary>
-    private double instrumentalProgress = -1;
+    private double previousTickSeconds = -1;
 
-    public SplashForm(bool repeat = true, bool withInstrumental = true)
+    public SplashForm(bool autoClose = true, bool withInstrumental = true)
     {
-        autoClose = repeat;
+        this.autoClose = autoClose;
         Text = StringTable.Text372();
         ClientSize = new Size(820, 540);
         StartPosition = FormStartPosition.CenterScreen;
@@ -58,9 +58,9 @@ internal sealed class SplashForm : Form
         {
             audioStream = typeof(SplashForm).Assembly.GetManifestResourceStream(StringTable.Text373());
             if (audioStream is not null)
-                try { this.instrumental = new SoundPlayer(audioStream); this.instrumental.Load(); }
+                try { instrumental = new SoundPlayer(audioStream); instrumental.Load(); }
                 catch (Exception error) when (error is IOException or InvalidOperationException or TimeoutException)
-                { this.instrumental?.Dispose(); this.instrumental = null; }
+                { instrumental?.Dispose(); instrumental = null; }
         }
 
         // The clock starts once the window is shown, so time spent before that is not counted.
@@ -81,7 +81,7 @@ internal sealed class SplashForm : Form
         Completed = false;
         instrumentalPlayed = false;
         // -1 is below PhaseOneStart, so the cue can fire again.
-        instrumentalProgress = -1;
+        previousTickSeconds = -1;
         clock.Restart();
         // Undoes the slower 33 ms interval set after completion.
         timer.Interval = 16;
@@ -108,13 +108,13 @@ internal sealed class SplashForm : Form
     {
         var seconds = clock.Elapsed.TotalSeconds;
         // The flag limits sound to once per run. CrossesThreshold compares consecutive tick times.
-        if (!instrumentalPlayed && SplashRenderer.CrossesThreshold(instrumentalProgress, seconds))
+        if (!instrumentalPlayed && SplashRenderer.CrossesThreshold(previousTickSeconds, seconds))
         {
             instrumentalPlayed = true;
             try { instrumental?.Play(); }
             catch (InvalidOperationException) { /* сбой озвучки не должен останавливать анимацию */ }
         }
-        instrumentalProgress = seconds;
+        previousTickSeconds = seconds;
         Invalidate();
         // Completed latches, so closing or slowing the timer happens once per run.
         if (!Completed && seconds >= SplashRenderer.CompletionTime)
