@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Windows.Forms;
 using App.Text;
@@ -19,7 +18,7 @@ internal static class WindowPlacement
     {
         // Uses the first non-primary screen. With a single monitor this throws before anything is
         // saved or moved.
-        var source = Screen.AllScreens.FirstOrDefault(screen => !screen.Primary)
+        var secondary = Screen.AllScreens.FirstOrDefault(screen => !screen.Primary)
             ?? throw new InvalidOperationException(StringTable.Text366());
         var gameBounds = NativeGame.OuterBounds(gameHwnd);
 
@@ -30,7 +29,7 @@ internal static class WindowPlacement
             File.WriteAllText(PositionPath, JsonSerializer.Serialize(new WindowBounds(gameBounds.X, gameBounds.Y, gameBounds.Width, gameBounds.Height)));
         }
 
-        var target = source.WorkingArea;
+        var target = secondary.WorkingArea;
         // The window is centred in the working area and keeps its size. For example, an area at
         // Left 1920 and 1920 wide with a 1280-wide window gives X = 1920 + 320 = 2240. A window
         // larger than the area gets a negative offset and overhangs both sides.
