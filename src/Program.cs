@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using App.Text;
+using MajesticFishing;
 
 namespace FishingBot
 {
@@ -12,8 +14,8 @@ namespace FishingBot
             // any UI is created.
             if (args is { Length: 1 } && args[0] == StringTable.Text379())
             {
-                System.IO.Directory.CreateDirectory(FishingBot2.dataFolder);
-                System.IO.File.WriteAllText(FishingBot2.stopFlagPath, StringTable.Text379());
+                Directory.CreateDirectory(FishingBot2.dataFolder);
+                File.WriteAllText(FishingBot2.stopFlagPath, StringTable.Text379());
                 return 0;
             }
             if (args.Length != 0)
@@ -27,7 +29,7 @@ namespace FishingBot
             using var singleInstance = new System.Threading.Mutex(true, StringTable.Text380(), out var createdNew);
             if (!createdNew)
             {
-                MajesticFishing.NativeGame.ShowExistingHelper();
+                NativeGame.ShowExistingHelper();
                 return 0;
             }
 
@@ -40,16 +42,16 @@ namespace FishingBot
                     license.ShowDialog();
                     if (!license.LicenseAccepted)
                     {
-                        // Exit codes are 2 when the licence is refused, 0 when setup is cancelled
-                        // and 1 on any unhandled error.
+                        // Exit codes are 2 when the licence is refused, 0 when the intro is
+                        // cancelled and 1 on any unhandled error.
                         return 2;
                     }
                 }
 
-                using (var setup = new SplashForm(true, true))
+                using (var intro = new SplashForm(true, true))
                 {
-                    setup.ShowDialog();
-                    if (!setup.Completed)
+                    intro.ShowDialog();
+                    if (!intro.Completed)
                     {
                         return 0;
                     }
